@@ -12,8 +12,7 @@ namespace Saas.Excel.Dtos
         /// <param name="row">数据行的真实行(非下标)</param>
         public virtual void AddAndUpMessage(int row, string erMessage)
         {
-            var success = ErroMessage.TryGetValue(row, out string message);
-            if (success)
+            if (ErroMessage.TryGetValue(row, out string message))
             {
                 // Messages for the same row are concatenated, so one row can report several bad
                 // cells.
