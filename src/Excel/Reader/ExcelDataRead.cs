@@ -91,28 +91,28 @@ namespace Saas.Excel.Reader
             {
                 // Property names match column keys ignoring case; empty cells and read-only
                 // properties are left at their defaults.
-                var props = propertyInfos.FirstOrDefault(u => u.Name.Equals(column.ColumnName, StringComparison.OrdinalIgnoreCase));
-                if (props != null && props.CanWrite && row[column.ColumnName] != DBNull.Value)
+                var property = propertyInfos.FirstOrDefault(u => u.Name.Equals(column.ColumnName, StringComparison.OrdinalIgnoreCase));
+                if (property != null && property.CanWrite && row[column.ColumnName] != DBNull.Value)
                 {
-                    var propType = props.PropertyType;
-                    if (props.PropertyType.IsGenericType &&
-                        props.PropertyType.GetGenericTypeDefinition().FullName.Contains(typeof(Nullable).ToString())
+                    var propType = property.PropertyType;
+                    if (property.PropertyType.IsGenericType &&
+                        property.PropertyType.GetGenericTypeDefinition().FullName.Contains(typeof(Nullable).ToString())
                         )
                     {
                         // Convert.ChangeType cannot target Nullable<T>, so the underlying type is
                         // used, e.g. int for int?.
-                        propType = Nullable.GetUnderlyingType(props.PropertyType);
+                        propType = Nullable.GetUnderlyingType(property.PropertyType);
                     }
 
                     try
                     {
                         // Any conversion failure, such as text into an int, records the property
                         // name instead of stopping the import.
-                        props.SetValue(data, Convert.ChangeType(row[props.Name], propType), default);
+                        property.SetValue(data, Convert.ChangeType(row[property.Name], propType), default);
                     }
                     catch (Exception)
                     {
-                        errorColumns.Add(props.Name);
+                        errorColumns.Add(property.Name);
                     }
                 }
             }
